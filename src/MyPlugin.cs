@@ -35,19 +35,19 @@ namespace WireCAD.ProjectSettingsCopier
         //Called whenever a new Project is created
         private void Ws_NewProjectCreated(object sender, WCCurrentProjectChangedEventArgs e)
         {
-            string sourceProjectLocation = @"C:\Users\Public\documents\WireCAD\WireCAD10\Plugins\New Project Settings Copier\";
+            string sourceProjectLocation = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "WireCAD", "WireCAD10", "Plugins", "New Project Settings Copier");
 
             try
             {
                 foreach (var file in System.IO.Directory.GetFiles(sourceProjectLocation, "*.*", System.IO.SearchOption.AllDirectories))
                 {
-                    if(file == @"C:\Users\Public\documents\WireCAD\WireCAD10\Plugins\New Project Settings Copier\ReadMe.txt")
+                    if(file == System.IO.Path.Combine(sourceProjectLocation, "ReadMe.txt"))
                     {
                         //ignore this file
                         continue;
                     }
 
-                    if (file == @"C:\Users\Public\documents\WireCAD\WireCAD10\Plugins\New Project Settings Copier\NewProjectScript.cs")
+                    if (file == System.IO.Path.Combine(sourceProjectLocation, "NewProjectScript.cs"))
                     {
                         //ignore this file
                         continue;
@@ -82,7 +82,7 @@ namespace WireCAD.ProjectSettingsCopier
             try
             {
                 //Setup the script engine
-                string scriptText = System.IO.File.ReadAllText(@"C:\Users\Public\documents\WireCAD\WireCAD10\Plugins\New Project Settings Copier\NewProjectScript.cs");
+                string scriptText = System.IO.File.ReadAllText(System.IO.Path.Combine(sourceProjectLocation, "NewProjectScript.cs"));
 
                 MethodDelegate mdel = CSScript
                         .LoadCode(scriptText)
