@@ -105,6 +105,7 @@ namespace WireCAD.ProjectSettingsCopier
 
         public void Unload(IWorkspace ws)
         {
+            ws.NewProjectCreated -= Ws_NewProjectCreated;
             ws.Commands.UnRegisterCommand(ci);
         }
 

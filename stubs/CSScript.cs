@@ -7,10 +7,7 @@ using Microsoft.CSharp;
 
 namespace csscript
 {
-    public class CompilerException : Exception
-    {
-        public CompilerException(string message) : base(message) { }
-    }
+    public class CompilerException : Exception { }
 }
 
 namespace CSScriptLibrary
@@ -25,7 +22,7 @@ namespace CSScriptLibrary
             options.ReferencedAssemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.Location != "").Select(a => a.Location).ToArray());
             var results = new CSharpCodeProvider().CompileAssemblyFromSource(options, scriptText);
             if (results.Errors.HasErrors)
-                throw new csscript.CompilerException(string.Join("\n", results.Errors.Cast<CompilerError>()));
+                throw new csscript.CompilerException();
             return results.CompiledAssembly;
         }
 

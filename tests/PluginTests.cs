@@ -44,11 +44,14 @@ public class PluginTests
         if (script != null)
             File.WriteAllText(template + "NewProjectScript.cs", script);
         var ws = new Workspace();
-        new MyPlugin().Load(ws);
+        var plugin = new MyPlugin();
+        plugin.Load(ws);
         var output = new StringWriter();
         Console.SetOut(output);
         ws.NewProject(project);
         Directory.Delete(template, true);
+        plugin.Unload(ws);
+        ws.NewProject(project);
         Assert.True(File.Exists(project + "/a.txt"));
         Assert.True(File.Exists(project + "/Block Creation Display Settings/b.dps"));
         Assert.Equal(2, Directory.GetFileSystemEntries(project).Length);
